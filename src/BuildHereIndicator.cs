@@ -1,0 +1,19 @@
+/// <summary>
+/// When tapped, adds the chosen construction on the highlighted tile at the viewed depth and shows
+/// a gold popup of 0, spending no gold.
+/// </summary>
+public class BuildHereIndicator : BlockIndicator {
+
+	public Tile.tileType building;
+	public int showSpending;
+	public int x;
+	public int y;			
+
+	public override void onTap() {
+		UnityEngine.Debug.Log("build " + building.ToString() + " gameobject = " + gameObject.name);
+		LevelGen.instance.AddConstruction(highlightedBlock.tile.x, highlightedBlock.tile.y, LevelGen.instance.currentDepth, building);
+
+		EffectManager.instance.drawGoldText(highlightedBlock.tile.x, highlightedBlock.tile.y, 0);
+	}
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GamePanel : MonoBehaviour {
+
+	public GameCanvas canvas;
+}

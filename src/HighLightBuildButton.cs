@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HighlightBuildButton : MonoBehaviour
+{
+
+    public BuildMenu.buildMode BuildMode;
+
+    Button m_image;
+
+    public ColorBlock selected;
+    public ColorBlock deselected;
+
+
+    // Use this for initialization
+    void Start()
+    {
+        // Get script component for button to set highlights
+        m_image = GetComponent<Button>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (BuildMenu.currentMode == BuildMode)
+            m_image.colors = selected;
+        else
+            m_image.colors = deselected;
+    }
+    
+
+}
