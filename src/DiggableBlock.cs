@@ -17,7 +17,7 @@ public class DiggableBlock : MonoBehaviour {
 	public OnTapCallback onTapCallback;
 
 	void Update () {
-		if(BuildMenu.currentMode == BuildMenu.Mode.SELECT)
+		if(BuildMenu.currentMode == BuildMenu.buildMode.DIG)
 		{
 			if(tile.isBlock)
 				GetComponent<Collider>().enabled = true;
@@ -82,7 +82,7 @@ public class DiggableBlock : MonoBehaviour {
 
 	public void OnTap(){
 
-			if(BuildMenu.currentMode == BuildMenu.Mode.SELECT)
+			if(BuildMenu.currentMode == BuildMenu.buildMode.DIG)
 			{
 
 				if(tile.tType != Tile.tileType.ROCK && !tile.walkable && tile.discovered)

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class StatusIndicator : MonoBehaviour {
+	private static StatusIndicator m_instance;
+	public static StatusIndicator instance
+	{
+		get
+		{
+			if (m_instance == null)
+				m_instance = GameObject.Find("StatusIndicator").GetComponent<StatusIndicator>();
+			return m_instance;
+		}
+	}
+
+	//the population: living minions and villagers
+	public int numMinions;
+	public float townPoints;
+	public bool victory;
+	public bool gameOver;
+
+	private List<spawner.spawntype> seenMonsters = new List<spawner.spawntype>();
+	private bool newMonster;
+
+	public void registerSpawn(spawner.spawntype type)
+	{
+		if (type != spawner.spawntype.villager && !seenMonsters.Contains(type)) {
+			seenMonsters.Add(type);
+			newMonster = true;
+		}
+	}
+
+	//true once for each monster kind after its first spawn
+	public bool hasANewMonsterBeenDiscovered()
+	{
+		bool found = newMonster;
+		newMonster = false;
+		return found;
+	}
+}
