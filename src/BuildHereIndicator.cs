@@ -1,6 +1,6 @@
 /// <summary>
 /// When tapped, adds the chosen construction on the highlighted tile at the viewed depth and shows
-/// a gold popup of 0, spending no gold.
+/// a gold popup of showSpending, the construction's cost, spending no gold.
 /// </summary>
 public class BuildHereIndicator : BlockIndicator {
 
@@ -13,7 +13,7 @@ public class BuildHereIndicator : BlockIndicator {
 		UnityEngine.Debug.Log("build " + building.ToString() + " gameobject = " + gameObject.name);
 		LevelGen.instance.AddConstruction(highlightedBlock.tile.x, highlightedBlock.tile.y, LevelGen.instance.currentDepth, building);
 
-		EffectManager.instance.drawGoldText(highlightedBlock.tile.x, highlightedBlock.tile.y, 0);
+		EffectManager.instance.drawGoldText(highlightedBlock.tile.x, highlightedBlock.tile.y, showSpending);
 	}
 
 }

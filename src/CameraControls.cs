@@ -31,7 +31,7 @@ public class CameraControls : UnityEngine.MonoBehaviour {
     }
 
     if (inputState == null) {
-      inputState = new T_DefaultInputState();
+      inputState = Input.touchSupported ? new T_DefaultInputState() : new M_DefaultInputState();
     }
     InputState n = inputState.handleInput(this);
     // A state returns null to stay active; otherwise the old state exits before the new one
@@ -67,8 +67,7 @@ public class CameraControls : UnityEngine.MonoBehaviour {
     if (transform.position.z < -10 && delta.y < 0) {
       delta.y = 0;
     }
-    // Horizontal input is scaled by 0.2 while vertical input moves at full rate.
-    transform.Translate(new UnityEngine.Vector3(delta.x * 0.2f, 0, delta.y));
+    transform.Translate(new UnityEngine.Vector3(delta.x * 0.2f, 0, delta.y * 0.2f));
   }
 	
 	public void zoomCam(float delta) {

@@ -231,9 +231,9 @@ public class Tile {
 			depth++;
 			break;
 		}
-		// x and y must be strictly greater than 0 while depth may be 0; a target outside these
+		// Cells from index 0 to mapSize - 1 count, as in getNeighbours; a target outside these
 		// ranges returns null instead of reaching into LevelGen.
-		if ((this.x + x) > 0 && (this.x + x) < LevelGen.instance.mapSize && (this.y + y) > 0
+		if ((this.x + x) >= 0 && (this.x + x) < LevelGen.instance.mapSize && (this.y + y) >= 0
 		   && (this.y + y) < LevelGen.instance.mapSize && (this.depth + depth) >= 0
 		   		&& (this.depth + depth) < LevelGen.instance.maxDepth) {
 			return LevelGen.instance.GetTile((this.x + x), (this.y + y), (this.depth + depth));

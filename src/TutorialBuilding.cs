@@ -56,7 +56,7 @@ public class TutorialBuilding : GamePanel {
 		if (xpos == (int)buildPositions[buildIndex].x 
 			&& ypos == (int)buildPositions[buildIndex].y
 			&& tType == buildTypes[buildIndex]
-			&& depth == depth) { //if the path was built ON the indicator
+			&& depth == this.depth) { //if the path was built ON the indicator
 			buildIndex++; //build something else next
             if (buildIndex >= buildPositions.Length)
             {
@@ -85,6 +85,7 @@ public class TutorialBuilding : GamePanel {
 		i.x = (int)buildPositions[buildIndex].x;
 		i.y = (int)buildPositions[buildIndex].y;
 		i.building = building;
+		i.showSpending = moneyspent;
 		// The indicator is pointed at the DiggableBlock that LevelGen returns for the current
 		// build position.
 		i.focusOnBlock(LevelGen.instance.GetDiggableBlock((int)buildPositions[buildIndex].x, (int)buildPositions[buildIndex].y));
