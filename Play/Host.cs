@@ -24,7 +24,7 @@ public class Host
 
     public void Wait(float seconds)
     {
-        Frames((int)System.Math.Ceiling(seconds / FrameTime));
+        Frames((int)System.Math.Ceiling(seconds / FrameTime - 0.001));
     }
 
     static Vector3 ScreenPoint(float x, float y)

@@ -97,20 +97,21 @@ public static class Scenes
         return go;
     }
 
-    static GameObject Actor<T>(string name, spawner.spawntype type) where T : Actor, new()
+    static GameObject Actor<T>(string name, spawner.spawntype type, int health) where T : Actor, new()
     {
         var go = Engine.NewPrefab(name);
         Render(go, name);
-        go.AddComponent<T>().sType = type;
+        var actor = go.AddComponent<T>();
+        actor.sType = type;
+        actor.health = health;
         return go;
     }
 
     static GameObject Creature(string name, spawner.spawntype type, int health, int damage)
     {
-        var go = Actor<Monster>(name, type);
+        var go = Actor<Monster>(name, type, health);
         var m = go.GetComponent<Monster>();
         m.isEnemy = true;
-        m.health = health;
         m.damage = damage;
         return go;
     }
@@ -215,10 +216,10 @@ public static class Scenes
 
         // Actors.
         var manager = Obj("MinionManager").AddComponent<MinionManager>();
-        manager.minionPrefab = Actor<Minion>("minion", spawner.spawntype.villager);
+        manager.minionPrefab = Actor<Minion>("minion", spawner.spawntype.villager, 10);
         manager.minionPrefab.AddComponent<Light>();
         manager.minionPrefab.AddComponent<AudioSource>();
-        manager.nextVillager = Actor<Villager>("villager", spawner.spawntype.villager);
+        manager.nextVillager = Actor<Villager>("villager", spawner.spawntype.villager, 5);
         manager.spiketrapPrefab = Engine.NewPrefab("spiketrap");
         manager.spiketrapPrefab.AddComponent<AudioSource>();
         var trap = manager.spiketrapPrefab.AddComponent<spiketrap>();
@@ -340,7 +341,7 @@ public static class Scenes
         building.buildHereIndicatorPrefab = UI("buildhere");
         building.buildHereIndicatorPrefab.AddComponent<CenterOnTransform>();
         building.buildHereIndicatorPrefab.AddComponent<BuildHereIndicator>();
-        building.buildPositions = new[] { new Vector2(9, 19), new Vector2(8, 18) };
+        building.buildPositions = new[] { new Vector2(9, 19), new Vector2(8, 19) };
         building.buildTypes = new[] { Tile.tileType.HOME, Tile.tileType.TREE };
         building.depth = 0;
         var gold = Panel<TutorialTextPanel>("TutorialGold", null);

@@ -16,8 +16,20 @@ public class StatusIndicator : MonoBehaviour {
 	//the population: living minions and villagers
 	public int numMinions;
 	public float townPoints;
-	public bool victory;
 	public bool gameOver;
+
+	//set when the deepest boss is killed; read once, so the win panel can go back to the game
+	public bool victory
+	{
+		get
+		{
+			bool won = bossKilled;
+			bossKilled = false;
+			return won;
+		}
+		set { bossKilled = value; }
+	}
+	private bool bossKilled;
 
 	private List<spawner.spawntype> seenMonsters = new List<spawner.spawntype>();
 	private bool newMonster;
