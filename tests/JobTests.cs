@@ -49,7 +49,9 @@ public class JobTests : GameTest
     {
         Start();
         ToDepth(1);
+        int seen = Tiles(1, t => t.discovered).Count;
         host.Wait(1);
+        Assert.True(Tiles(1, t => t.discovered).Count > seen);
         Tile gold = Tiles(1, t => t.tType == Tile.tileType.GOLD && t.discovered
             && t.getNeighbours().Any(n => n != null && Level.entranceMap.heatScore[n.x, n.y, n.depth] < 10000)).First();
         host.Tap(gold.x, gold.y);
@@ -401,6 +403,11 @@ public class JobTests : GameTest
         Assert.Equal(buttons["house"].selected, buttons["house"].GetComponent<Button>().colors);
         Assert.Equal(buttons["road"].deselected, buttons["road"].GetComponent<Button>().colors);
         Assert.Contains("Drill: population 8", Texts());
+        EffectManager.instance.drawGoldText(5, 5, 25);
+        Text cash = All<MultiCashEffect>().Last().GetComponent<Text>();
+        Assert.Equal("10", cash.text);
+        Assert.True(Until(() => cash.text == "5", 0.5f));
+        Assert.True(Until(() => cash == null, 0.3f));
         var skeleton = (Monster)Place(Creature("gravespawn"), Level.GetTile(5, 0, 0));
         skeleton.moveTimer = 1000;
         host.Frames(2);
