@@ -162,7 +162,8 @@ public class Host
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    static List<T> All<T>() where T : Component
+    /// <summary>The components of that type on the scene's active objects.</summary>
+    public static List<T> All<T>() where T : Component
     {
         var found = new List<T>();
         foreach (var go in Engine.sceneObjects)

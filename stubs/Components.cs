@@ -227,7 +227,7 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + direction * t, collider = c, distance = t };
+                    hitInfo = new RaycastHit { point = origin + direction * t, collider = c };
                 }
             }
             return found;

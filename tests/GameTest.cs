@@ -39,14 +39,9 @@ public abstract class GameTest : System.IDisposable
         return Engine.log.Any(line => line.Contains(text));
     }
 
-    protected static List<T> All<T>() where T : Component
-    {
-        return Engine.sceneObjects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
-    }
-
     protected static List<string> Texts()
     {
-        return All<UnityEngine.UI.Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy).Select(t => t.text).ToList();
+        return Host.All<UnityEngine.UI.Text>().Where(t => t.enabled && t.gameObject.activeInHierarchy).Select(t => t.text).ToList();
     }
 
     protected static List<Tile> Tiles(int depth, System.Func<Tile, bool> match)

@@ -57,10 +57,10 @@ public class JobTests : GameTest
         host.Tap(gold.x, gold.y);
         Assert.True(Until(() => gold.tType == Tile.tileType.EMPTY, 60));
         Assert.Equal(gold.value, Gold);
-        Assert.Contains(All<MultiCashEffect>(), e => e.GetComponent<Text>().text == gold.value.ToString());
+        Assert.Contains(Host.All<MultiCashEffect>(), e => e.GetComponent<Text>().text == gold.value.ToString());
         Assert.Contains(Engine.sceneObjects, go => go.name == "dusthit(Clone)");
         Assert.Equal("crumble", GameObject.Find("buildplacer").GetComponent<AudioSource>().played.Last().name);
-        Assert.Contains(All<Minion>(), m => m.GetComponent<AudioSource>().played.Any(c => c.name == "dig"));
+        Assert.Contains(Host.All<Minion>(), m => m.GetComponent<AudioSource>().played.Any(c => c.name == "dig"));
         Assert.False(Level.GetDiggableBlock(gold.x, gold.y).blockModel.enabled);
         Assert.True(Until(() => gold.getNeighbours().All(n => n == null || n.discovered), 0.5f));
     }
@@ -79,7 +79,7 @@ public class JobTests : GameTest
         Assert.Equal(0.5f, CamController.instance.yoffset);
         Assert.True(Logged("game/scrolled_to_1") && Logged("game/explored_1"));
         Assert.False(minion.GetComponent<Renderer>().enabled);
-        Assert.All(All<Water>(), w => Assert.False(w.GetComponent<Renderer>().enabled));
+        Assert.All(Host.All<Water>(), w => Assert.False(w.GetComponent<Renderer>().enabled));
         Assert.True(GameObject.Find("crystal").GetComponent<Renderer>().enabled);
         Assert.False(GameObject.Find("boat").GetComponent<Renderer>().enabled);
         host.Wait(0.5f);
@@ -114,7 +114,7 @@ public class JobTests : GameTest
         host.Press("exitBuildMenu");
         host.Scroll(-1);
         host.Press("openBuildMenu");
-        Assert.Equal(new[] { "spiketrap", "sentry" }, All<HighlightBuildButton>().Select(b => b.name));
+        Assert.Equal(new[] { "spiketrap", "sentry" }, Host.All<HighlightBuildButton>().Select(b => b.name));
     }
 
     [Fact]
@@ -131,15 +131,15 @@ public class JobTests : GameTest
         Assert.Equal(Tile.tileType.HOME, home.tType);
         Assert.Equal(2, home.value);
         Assert.Equal("home_sm(Clone)", Level.GetDiggableBlock(9, 19).prop.name);
-        Assert.Equal(2, All<Villager>().Count);
+        Assert.Equal(2, Host.All<Villager>().Count);
         Assert.Equal(3f, StatusIndicator.instance.townPoints);
         host.Press("tree");
         host.Tap(8, 19);
         Assert.Equal(3, home.value);
         Assert.Equal("home(Clone)", Level.GetDiggableBlock(9, 19).prop.name);
-        Assert.Equal(3, All<Villager>().Count);
+        Assert.Equal(3, Host.All<Villager>().Count);
         Assert.Equal(8f, StatusIndicator.instance.townPoints);
-        var walker = All<Villager>()[0];
+        var walker = Host.All<Villager>()[0];
         Assert.True(Until(() => walker.currentTile != home, 3));
     }
 
@@ -153,14 +153,14 @@ public class JobTests : GameTest
         grave.value = 23;
         ToDepth(2);
         host.Wait(1);
-        var countdown = All<SpawnCountdown>().Single(c => c.target.currentTile == grave);
+        var countdown = Host.All<SpawnCountdown>().Single(c => c.target.currentTile == grave);
         Assert.Equal((grave.value % 20).ToString(), countdown.GetComponent<Text>().text);
         Assert.True(Until(() => Minions.findActorsOfType(spawner.spawntype.skeleton).Count == 1, 4));
         Actor skeleton = Minions.findActorsOfType(spawner.spawntype.skeleton)[0];
         var villager = Place(Minions.nextVillager, skeleton.currentTile);
         host.Frames(1);
         Assert.Equal("NewMonsterPopup", Panel.name);
-        Assert.Contains(All<HealthBar>(), b => b.GetComponent<CenterOnTransform>().target == skeleton.transform);
+        Assert.Contains(Host.All<HealthBar>(), b => b.GetComponent<CenterOnTransform>().target == skeleton.transform);
         Assert.True(Until(() => villager.health < 5, 1));
         Assert.Equal(4, villager.health);
     }
@@ -174,7 +174,7 @@ public class JobTests : GameTest
         Level.AddConstruction(8, 3, 1, Tile.tileType.HOME);
         Level.AddConstruction(5, 3, 1, Tile.tileType.SPIKETRAP);
         Level.OnMinedBlock();
-        var trap = All<spiketrap>().Single();
+        var trap = Host.All<spiketrap>().Single();
         host.Wait(2.5f);
         Actor skeleton = Place(Creature("gravespawn"), Level.GetTile(3, 3, 1));
         Assert.True(Until(() => skeleton.health < 5, 3));
@@ -197,7 +197,7 @@ public class JobTests : GameTest
         Level.AddConstruction(2, 3, 1, Tile.tileType.HOME);
         Level.AddConstruction(8, 3, 1, Tile.tileType.SENTRY);
         Level.OnMinedBlock();
-        var sentry = All<sentrygun>().Single();
+        var sentry = Host.All<sentrygun>().Single();
         sentry.fireTimer = 0;
         Actor skeleton = Place(Creature("gravespawn"), Level.GetTile(5, 3, 1));
         Assert.True(Until(() => skeleton == null, 2));
@@ -224,7 +224,7 @@ public class JobTests : GameTest
         Assert.Contains("Unlocked Drill", Texts());
         Assert.Equal("drill", ((UpgradePanel)Panel).itemImage.sprite.name);
         Assert.Equal(new[] { 4, 2 }, new[] { Minion.pickStrength, Minion.pickSpeed });
-        var minion = All<Minion>()[0];
+        var minion = Host.All<Minion>()[0];
         minion.dig(minion.y > 0 ? 0 : 4);
         Assert.Equal("drill", minion.GetComponent<AudioSource>().played.Last().name);
         host.Press("unlockPickUpgrade");
@@ -399,19 +399,19 @@ public class JobTests : GameTest
         host.Press("openBuildMenu");
         host.Press("house");
         Assert.Contains("42", Texts());
-        var buttons = All<HighlightBuildButton>().ToDictionary(b => b.name);
+        var buttons = Host.All<HighlightBuildButton>().ToDictionary(b => b.name);
         Assert.Equal(buttons["house"].selected, buttons["house"].GetComponent<Button>().colors);
         Assert.Equal(buttons["road"].deselected, buttons["road"].GetComponent<Button>().colors);
         Assert.Contains("Drill: population 8", Texts());
         EffectManager.instance.drawGoldText(5, 5, 25);
-        Text cash = All<MultiCashEffect>().Last().GetComponent<Text>();
+        Text cash = Host.All<MultiCashEffect>().Last().GetComponent<Text>();
         Assert.Equal("10", cash.text);
         Assert.True(Until(() => cash.text == "5", 0.5f));
         Assert.True(Until(() => cash == null, 0.3f));
         var skeleton = (Monster)Place(Creature("gravespawn"), Level.GetTile(5, 0, 0));
         skeleton.moveTimer = 1000;
         host.Frames(2);
-        var bar = All<HealthBar>().Single(b => b.GetComponent<CenterOnTransform>().target == skeleton.transform);
+        var bar = Host.All<HealthBar>().Single(b => b.GetComponent<CenterOnTransform>().target == skeleton.transform);
         var fill = bar.fgd.GetComponent<Image>();
         Assert.Equal(bar.green, fill.color);
         Minions.inflictDamage(skeleton.currentTile, 2, false, true);
@@ -453,7 +453,7 @@ public class JobTests : GameTest
     {
         Start();
         host.Frames(1);
-        var water = All<Water>()[0];
+        var water = Host.All<Water>()[0];
         Assert.Equal(Mathf.Sin(Time.time + water.x + water.y) / 8 - 1.5f, water.transform.position.y, 4);
         var gulls = GameObject.Find("Gulls").GetComponent<GullEffect>();
         Vector3 gull = gulls.gulls[0].transform.position;

@@ -73,7 +73,7 @@ public class RuleTests : GameTest
         Assert.Equal(10000, Level.entranceMap.heatScore[0, 0, 0]);
         Assert.Equal(0, Level.GetTile(0, 0, 0).value);
         Assert.Equal("shack(Clone)", Level.GetDiggableBlock(0, 0).prop.name);
-        Assert.Empty(All<Villager>());
+        Assert.Empty(Host.All<Villager>());
         Assert.Equal(1f, StatusIndicator.instance.townPoints);
     }
 
@@ -113,7 +113,7 @@ public class RuleTests : GameTest
         host.Tap(3, 0);
         Assert.Equal(Tile.tileType.EMPTY, free.tType);
         Assert.Equal(100, Gold);
-        Assert.Empty(All<Villager>());
+        Assert.Empty(Host.All<Villager>());
         var costs = new[] { Tile.tileType.HOME, Tile.tileType.ROADTRACK, Tile.tileType.SPIKETRAP, Tile.tileType.SENTRY, Tile.tileType.TREE, Tile.tileType.EMPTY };
         Assert.Equal(new[] { 20, 5, 10, 50, 20, 0 }, costs.Select(BuildPlacer.instance.getConstructionCost));
     }
@@ -180,7 +180,7 @@ public class RuleTests : GameTest
         Tile empty = grave.getNeighbours()[0];
         grave.discovered = empty.discovered = true;
         ToDepth(2);
-        var timers = All<SpawnCountdown>();
+        var timers = Host.All<SpawnCountdown>();
         host.Wait(2);
         Assert.Equal((grave.value % 20).ToString(), timers.Single(c => c.target.currentTile == grave).GetComponent<Text>().text);
         Assert.Equal("", timers.Single(c => c.target.currentTile == empty).GetComponent<Text>().text);
