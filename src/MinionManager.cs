@@ -71,13 +71,14 @@ public class MinionManager : MonoBehaviour {
 		System.Array.Clear(steppedon, 0, steppedon.Length);
 		System.Array.Clear(inrange, 0, inrange.Length);
 
-		foreach (Actor a in actors.ToArray()) {
+		Actor[] ticking = actors.ToArray();
+		foreach (Actor a in ticking) {
 			if (a != null) a.OnTick();
 		}
-		foreach (Actor a in actors.ToArray()) {
+		foreach (Actor a in ticking) {
 			if (a != null && steppedon[a.x, a.y, a.depth]) a.trigger();
 		}
-		foreach (Actor a in actors.ToArray()) {
+		foreach (Actor a in ticking) {
 			if (a != null) a.PostTick();
 		}
 

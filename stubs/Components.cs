@@ -236,24 +236,23 @@ namespace UnityEngine
         static bool HitBox(Vector3 o, Vector3 d, Vector3 center, Vector3 half, out float hit)
         {
             float near = 0, far = float.MaxValue;
-            float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, cs = { center.x, center.y, center.z }, hs = { half.x, half.y, half.z };
-            hit = 0;
-            for (int i = 0; i < 3; i++)
-            {
-                float min = cs[i] - hs[i], max = cs[i] + hs[i];
-                if (Mathf.Abs(ds[i]) < 1e-6f)
-                {
-                    if (os[i] < min || os[i] > max) return false;
-                    continue;
-                }
-                float t1 = (min - os[i]) / ds[i], t2 = (max - os[i]) / ds[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > near) near = t1;
-                if (t2 < far) far = t2;
-                if (near > far) return false;
-            }
+            bool hits = Slab(o.x, d.x, center.x, half.x, ref near, ref far)
+                && Slab(o.y, d.y, center.y, half.y, ref near, ref far)
+                && Slab(o.z, d.z, center.z, half.z, ref near, ref far);
             hit = near;
-            return true;
+            return hits;
+        }
+
+        // Narrows the ray's span [near, far] to where it lies between the box's faces on one axis.
+        static bool Slab(float o, float d, float centre, float half, ref float near, ref float far)
+        {
+            float min = centre - half, max = centre + half;
+            if (Mathf.Abs(d) < 1e-6f) return o >= min && o <= max;
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+            if (t1 > near) near = t1;
+            if (t2 < far) far = t2;
+            return near <= far;
         }
     }
 }

@@ -88,15 +88,22 @@ public abstract class GameTest : System.IDisposable
         return ((GameObject)Resources.Load("props/" + spawnProp)).GetComponent<spawner>().spawnsCreature;
     }
 
-    /// <summary>Walls in a corridor along x at a depth: open from x0 to x1 on row y, rock around it.</summary>
-    protected static void Corridor(int x0, int x1, int y, int depth)
+    /// <summary>
+    /// At depth 1, walls in a corridor open from (2,3) to (8,3) with rock around it, puts a home and a
+    /// defence in it and rebuilds the heat maps.
+    /// </summary>
+    protected void DefendedCorridor(int homeX, int defenceX, Tile.tileType defence)
     {
-        for (int x = x0 - 1; x <= x1 + 1; x++)
-            for (int j = y - 1; j <= y + 1; j++)
+        ToDepth(1);
+        for (int x = 1; x <= 9; x++)
+            for (int y = 2; y <= 4; y++)
             {
-                Tile t = Level.GetTile(x, j, depth);
-                t.tType = j == y && x >= x0 && x <= x1 ? Tile.tileType.EMPTY : Tile.tileType.ROCK;
+                Tile t = Level.GetTile(x, y, 1);
+                t.tType = y == 3 && x >= 2 && x <= 8 ? Tile.tileType.EMPTY : Tile.tileType.ROCK;
                 t.discovered = true;
             }
+        Level.AddConstruction(homeX, 3, 1, Tile.tileType.HOME);
+        Level.AddConstruction(defenceX, 3, 1, defence);
+        Level.OnMinedBlock();
     }
 }

@@ -169,11 +169,7 @@ public class JobTests : GameTest
     public void ASpikeTrapSpringsOnAMonsterWalkingHomeThenRearms()
     {
         Start();
-        ToDepth(1);
-        Corridor(2, 8, 3, 1);
-        Level.AddConstruction(8, 3, 1, Tile.tileType.HOME);
-        Level.AddConstruction(5, 3, 1, Tile.tileType.SPIKETRAP);
-        Level.OnMinedBlock();
+        DefendedCorridor(8, 5, Tile.tileType.SPIKETRAP);
         var trap = Host.All<spiketrap>().Single();
         host.Wait(2.5f);
         Actor skeleton = Place(Creature("gravespawn"), Level.GetTile(3, 3, 1));
@@ -192,11 +188,7 @@ public class JobTests : GameTest
     public void ASentryTurnsAndShootsAMonsterInItsLineDead()
     {
         Start();
-        ToDepth(1);
-        Corridor(2, 8, 3, 1);
-        Level.AddConstruction(2, 3, 1, Tile.tileType.HOME);
-        Level.AddConstruction(8, 3, 1, Tile.tileType.SENTRY);
-        Level.OnMinedBlock();
+        DefendedCorridor(2, 8, Tile.tileType.SENTRY);
         var sentry = Host.All<sentrygun>().Single();
         sentry.fireTimer = 0;
         Actor skeleton = Place(Creature("gravespawn"), Level.GetTile(5, 3, 1));
