@@ -26,7 +26,7 @@ public class MinionManager : MonoBehaviour {
 	public int startingMinions = 3;
 	public float tickInterval = 0.1f;
 
-	//squares a monster stepped on, and squares a sentry watches, this tick
+	//squares a monster stands on, and squares a sentry watches, this tick
 	public bool[,,] steppedon;
 	public bool[,,] inrange;
 

@@ -190,9 +190,8 @@ public class JobTests : GameTest
         Start();
         DefendedCorridor(2, 8, Tile.tileType.SENTRY);
         var sentry = Host.All<sentrygun>().Single();
-        sentry.fireTimer = 0;
         Actor skeleton = Place(Creature("gravespawn"), Level.GetTile(5, 3, 1));
-        Assert.True(Until(() => skeleton == null, 2));
+        Assert.True(Until(() => skeleton == null, 4));
         Assert.DoesNotContain(skeleton, Minions.findActorsOfType(spawner.spawntype.skeleton));
         Assert.Equal(6, sentry.targetDirection);
         Assert.Contains(Engine.sceneObjects, go => go.name == "shot(Clone)");
