@@ -99,8 +99,8 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 	
 	private static long GetEpochTime()
 	{
-		System.DateTime epochstart = System.DateTime.Now;
-		System.DateTime inputDate1 = System.Convert.ToDateTime("1/1/1970 0:00:00 AM");
+		System.DateTime epochstart = System.DateTime.UtcNow;
+		System.DateTime inputDate1 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 		System.TimeSpan span1 = epochstart.Subtract(inputDate1);
 		long secondsSinceEpoch = span1.Days * 24 * 60 * 60 + span1.Hours * 60 * 60 + span1.Minutes * 60 + span1.Seconds;
 		

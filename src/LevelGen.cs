@@ -325,7 +325,7 @@ public class LevelGen : MonoBehaviour
 			int a = Random.Range (2, mapSize - 2);
 			int b = Random.Range (2, mapSize - 2); 
 
-			while (!checkSpace(a, b, i) && !checkSpace(a, b, i+1)) {
+			while (!checkSpace(a, b, i) || !checkSpace(a, b, i-1)) {
 				a = Random.Range (2, mapSize - 2);
 				b = Random.Range (2, mapSize - 2); 
 			}

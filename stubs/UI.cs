@@ -40,9 +40,16 @@ namespace UnityEngine.EventSystems
         /// <summary>Set by the host: whether the pointer is over a UI element.</summary>
         public bool pointerOverGameObject;
 
+        /// <summary>The mouse is pointer -1.</summary>
+        public bool IsPointerOverGameObject()
+        {
+            return IsPointerOverGameObject(-1);
+        }
+
+        /// <summary>Touches are pointers 0 and up, and the mouse is seen only while no finger is down.</summary>
         public bool IsPointerOverGameObject(int pointerId)
         {
-            return pointerOverGameObject;
+            return pointerOverGameObject && (pointerId < 0 ? Input.touchCount == 0 : pointerId < Input.touchCount);
         }
     }
 }

@@ -11,10 +11,10 @@ public abstract class GameTest : System.IDisposable
 {
     protected Host host;
 
-    protected void Start(bool touch = false, string scene = "underground")
+    protected void Start(bool touch = false, string scene = "underground", int seed = 1)
     {
         Scenes.Register();
-        Random.InitState(1);
+        Random.InitState(seed);
         Engine.log.Clear();
         Engine.errors.Clear();
         CameraControls.focusedOn = Vector2.zero;

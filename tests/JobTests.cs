@@ -39,6 +39,7 @@ public class JobTests : GameTest
         Assert.Equal("click", GameObject.Find("buildplacer").GetComponent<AudioSource>().played.Last().name);
         host.Wait(0.3f);
         Assert.Equal(0.1, Level.GetDiggableBlock(soil.x, soil.y).blockModel.material.GetColor("_EmissionColor").r, 3);
+        Assert.Equal(0, Level.GetDiggableBlock(soil.x, soil.y).transform.position.y, 3);
         host.Tap(soil.x, soil.y);
         Assert.False(soil.markedForDig);
         Assert.Equal(10000, Level.digMap.heatScore[soil.x, soil.y, 1]);
@@ -379,6 +380,17 @@ public class JobTests : GameTest
         host.Pinch(0.1f);
         Assert.Equal(65, Camera.main.fieldOfView);
         Assert.Equal(7, camera.position.y);
+        ToDepth(1);
+        host.Wait(1);
+        Tile soil = Tiles(1, t => t.tType == Tile.tileType.SOIL && t.discovered).First();
+        Vector3 at = Camera.main.WorldToScreenPoint(new Vector3(soil.x, 0, soil.y));
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        host.Frames(1);
+        Input.SetTouches(new Touch { position = at, phase = TouchPhase.Stationary }, new Touch { position = at + new Vector3(100, 0, 0), phase = TouchPhase.Began });
+        host.Frames(1);
+        Input.SetTouches();
+        host.Wait(0.3f);
+        Assert.Equal(0, Level.GetDiggableBlock(soil.x, soil.y).transform.position.y, 3);
     }
 
     [Fact]

@@ -92,6 +92,8 @@ public class RuleTests : GameTest
         foreach (int depth in new[] { 5, 10, 15 })
             Assert.Equal(30, Tiles(depth, t => t.tType == Tile.tileType.BOSS).Single().value);
         Assert.All(Enumerable.Range(1, 15), d => Assert.NotEmpty(Tiles(d, t => t.tType == Tile.tileType.STAIRS)));
+        Start(seed: 9);
+        Assert.All(Enumerable.Range(2, 14), d => Assert.Equal(d % 5 == 4 ? 18 : 9, Tiles(d, t => t.tType == Tile.tileType.GRAVE || t.tType == Tile.tileType.BOSS).Count));
     }
 
     [Fact]

@@ -33,7 +33,7 @@ namespace Assets.TouchInputStates
         public override InputState handleInput(CameraControls controls)
         {
             RaycastHit hit = new RaycastHit();
-            var isOverUI = EventSystem.current.IsPointerOverGameObject(0);
+            var isOverUI = EventSystem.current.IsPointerOverGameObject();
 
             if (Input.GetMouseButtonDown(0))
             {
@@ -86,6 +86,7 @@ namespace Assets.TouchInputStates
                         DiggableBlock block = hit.collider.GetComponent<DiggableBlock>();
                         if (block != null)
                         {
+                            block.OnRelease();
                             block.OnTap();
                         }
                         else
@@ -237,6 +238,8 @@ namespace Assets.TouchInputStates
             if (Input.touchCount > 1)
             {
 
+                if (highlighted != null)
+                    highlighted.OnRelease();
                 return new T_PinchZoomState();
             }
             controls.moveCam(controls.swipeMomentum);
