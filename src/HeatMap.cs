@@ -18,14 +18,13 @@ public class HeatMap {
         int mapMaxX = fullmap.GetLength(0); // x
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
-        Tile t;
-        for (int dg = 0; dg < mapMaxX; dg++)
+        for (int x = 0; x < mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     if (t.discovered && t.walkable)
                     {
                         Tile[] neighbours = t.getNeighbours();
@@ -60,14 +59,13 @@ public class HeatMap {
         int mapMaxX = fullmap.GetLength(0); // x
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
-        Tile t;
-        for (int dg = 0; dg < mapMaxX; dg++)
+        for (int x = 0; x < mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     if (t.tType == Tile.tileType.HOME)
                     {
                         count += 1;
@@ -163,14 +161,13 @@ public class HeatMap {
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
 
-        Tile t;
-        for (int dg=0; dg<mapMaxX; dg++)
+        for (int x=0; x<mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     heatScore[t.x, t.y, t.depth] = 10000;
                     visited[t.x, t.y, t.depth] = false;
                 }
@@ -200,14 +197,13 @@ public class HeatMap {
         int mapMaxX = fullmap.GetLength(0); // x
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
-        Tile t;
-        for (int dg = 0; dg < mapMaxX; dg++)
+        for (int x = 0; x < mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     if (t.tType == Tile.tileType.TREE)
                     {
                         heatScore[t.x, t.y, t.depth] = 0;
@@ -237,14 +233,13 @@ public class HeatMap {
         int mapMaxX = fullmap.GetLength(0); // x
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
-        Tile t;
-        for (int dg = 0; dg < mapMaxX; dg++)
+        for (int x = 0; x < mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     if (t.tType == Tile.tileType.HOME)
                     {
                         heatScore[t.x, t.y, t.depth] = 0;
@@ -275,14 +270,13 @@ public class HeatMap {
         int mapMaxX = fullmap.GetLength(0); // x
         int mapMaxY = fullmap.GetLength(1); // y
         int mapMaxD = fullmap.GetLength(2); // d
-        Tile t;
-        for (int dg = 0; dg < mapMaxX; dg++)
+        for (int x = 0; x < mapMaxX; x++)
         {
-            for (int h1 = 0; h1 < mapMaxY; h1++)
+            for (int y = 0; y < mapMaxY; y++)
             {
-                for (int ipf = 0; ipf < mapMaxD; ipf++)
+                for (int d = 0; d < mapMaxD; d++)
                 {
-                    t = fullmap[dg, h1, ipf];
+                    Tile t = fullmap[x, y, d];
                     if (t.markedForDig)
                     {
                         heatScore[t.x, t.y, t.depth] = 0;
