@@ -43,15 +43,12 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 		long rand = Random.Range(10000000, 99999999);
 		long random_id = Random.Range(1000000000, 2000000000);
 		long epoch_time = GetEpochTime();
-		string str1 = "%3D";
-		string str2 = "%7C";
-		string str3;
-		string str4;
-		string str5;
+		string escapedEquals = "%3D";
+		string escapedPipe = "%7C";
 		
-		str3 = rand + "." + random_id + "." + epoch_time + "." + epoch_time + "." + epoch_time + ".2" + WWW.EscapeURL(";") + WWW.EscapeURL("+");
-		str4 = "utmcsr" + str1 + "(direct)" + str2 + "utmccn" + str1 + "(direct)" + str2 + "utmcmd" + str1 + "(none)" + WWW.EscapeURL (";");
-		str5 = rand + "."+epoch_time +"2.2.2."+ str4;
+		string utmaValue = rand + "." + random_id + "." + epoch_time + "." + epoch_time + "." + epoch_time + ".2" + WWW.EscapeURL(";") + WWW.EscapeURL("+");
+		string campaign = "utmcsr" + escapedEquals + "(direct)" + escapedPipe + "utmccn" + escapedEquals + "(direct)" + escapedPipe + "utmcmd" + escapedEquals + "(none)" + WWW.EscapeURL (";");
+		string utmzValue = rand + "."+epoch_time +"2.2.2."+ campaign;
 		
 		if(page.Length == 0)
 			page = Application.loadedLevelName;
@@ -72,7 +69,7 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 		requestParams.Add("utmr", "-");
 		requestParams.Add("utmp", page);
 		requestParams.Add("utmac", accountid);
-		requestParams.Add("utmcc", "__utma" + str1 + str3 + "__utmz" + str1 + str5);
+		requestParams.Add("utmcc", "__utma" + escapedEquals + utmaValue + "__utmz" + escapedEquals + utmzValue);
 		
 		if(category.Length > 0 && action.Length > 0)
 		{
@@ -94,15 +91,15 @@ public sealed class GoogleAnalyticsHelper : MonoBehaviour
 		
 		string url = "http://www.google-analytics.com/__utm.gif?" + string.Join("&", (string[])paramArray.ToArray(typeof(string)));
 		
-		WWW itemsWWW = new WWW(url); 
+		new WWW(url);
 	}
 	
 	private static long GetEpochTime()
 	{
-		System.DateTime epochstart = System.DateTime.UtcNow;
-		System.DateTime inputDate1 = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		System.TimeSpan span1 = epochstart.Subtract(inputDate1);
-		long secondsSinceEpoch = span1.Days * 24 * 60 * 60 + span1.Hours * 60 * 60 + span1.Minutes * 60 + span1.Seconds;
+		System.DateTime now = System.DateTime.UtcNow;
+		System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
+		System.TimeSpan span = now.Subtract(epochStart);
+		long secondsSinceEpoch = span.Days * 24 * 60 * 60 + span.Hours * 60 * 60 + span.Minutes * 60 + span.Seconds;
 		
 		return secondsSinceEpoch;
 	}
