@@ -142,10 +142,10 @@ public class LevelGen : MonoBehaviour
 			DisplayLevel(currentDepth, mapSize); 
 
 			if (BuildMenu.buildPlacer != null) {
-				Actor ban = BuildMenu.buildPlacer.GetComponent<Actor>();
+				Actor placer = BuildMenu.buildPlacer.GetComponent<Actor>();
 				
-				if (ban != null) {
-					ban.depth = currentDepth;
+				if (placer != null) {
+					placer.depth = currentDepth;
 				}
 			}
 
