@@ -6,7 +6,7 @@ public class HighlightBuildButton : MonoBehaviour
 
     public BuildMenu.buildMode BuildMode;
 
-    Button m_image;
+    Button m_button;
 
     public ColorBlock selected;
     public ColorBlock deselected;
@@ -16,16 +16,16 @@ public class HighlightBuildButton : MonoBehaviour
     void Start()
     {
         // Get script component for button to set highlights
-        m_image = GetComponent<Button>();
+        m_button = GetComponent<Button>();
     }
 
     // Update is called once per frame
     void Update()
     {
         if (BuildMenu.currentMode == BuildMode)
-            m_image.colors = selected;
+            m_button.colors = selected;
         else
-            m_image.colors = deselected;
+            m_button.colors = deselected;
     }
     
 
