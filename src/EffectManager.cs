@@ -32,14 +32,14 @@ public class EffectManager : MonoBehaviour {
 	
 	public void spawnHit(int x, int y, GameObject prefab)
 	{
-		GameObject hit = (GameObject)GameObject.Instantiate(prefab);
+		GameObject hit = GameObject.Instantiate(prefab);
 		hit.transform.position = new Vector3(x,0,y);
 		GameObject.Destroy(hit, 1);
 	}
 	
 	public void spawnDustHit(int x, int y)
 	{
-		GameObject hit = (GameObject)GameObject.Instantiate(dustHitPrefab);
+		GameObject hit = GameObject.Instantiate(dustHitPrefab);
 		hit.transform.position = new Vector3(x,0,y);
 
 		AudioClip randomCrumble = SoundLibrary.instance.randomCrumble();
@@ -54,7 +54,7 @@ public class EffectManager : MonoBehaviour {
 
 	public void drawShot(int x1, int y1, int x2, int y2)
 	{
-		GameObject shot = (GameObject)GameObject.Instantiate(shotPrefab);
+		GameObject shot = GameObject.Instantiate(shotPrefab);
 		shot.transform.position = new Vector3(x1,0,y1);
 		shot.GetComponent<LineRenderer>().SetPosition(0, new Vector3(x1,0,y1));
 		shot.GetComponent<LineRenderer>().SetPosition(1, new Vector3(x2,0,y2));
@@ -62,7 +62,7 @@ public class EffectManager : MonoBehaviour {
 	}
 
 	public void drawGoldText(int x, int y, int value){
-		GameObject goldObject = (GameObject)GameObject.Instantiate(goldTextPrefab);
+		GameObject goldObject = GameObject.Instantiate(goldTextPrefab);
 		goldObject.transform.SetParent(InGameCanvas.transform);
 		goldObject.GetComponent<CenterOnTransform>().centerOn(new Vector3(x,0,y));
 		if(value == 50){
@@ -83,7 +83,7 @@ public class EffectManager : MonoBehaviour {
 			Destroy(lastDepthText);
 		}
 
-		GameObject depthTextObject = (GameObject)GameObject.Instantiate(depthTextPrefab);
+		GameObject depthTextObject = GameObject.Instantiate(depthTextPrefab);
 		depthTextObject.transform.SetParent(UICanvas.transform);
 		depthTextObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,0,0);
 		depthTextObject.GetComponent<Text>().text = text;
@@ -97,7 +97,7 @@ public class EffectManager : MonoBehaviour {
 
 	public HealthBar spawnHealthBar(Transform target)
 	{
-		GameObject bar = Instantiate(healthBarPrefab) as GameObject;
+		GameObject bar = Instantiate(healthBarPrefab);
 		bar.transform.SetParent(InGameCanvas.transform);
 		bar.GetComponent<CenterOnTransform>().target = target;
 		return bar.GetComponent<HealthBar>();

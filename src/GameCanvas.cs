@@ -28,7 +28,7 @@ public class GameCanvas : MonoBehaviour {
 			oldPanel = currentPanel.gameObject.name;
 			Destroy(currentPanel.gameObject);
 		}
-		currentPanel = (GamePanel)GameObject.Instantiate(newPanel);
+		currentPanel = GameObject.Instantiate(newPanel);
 		currentPanel.GetComponent<RectTransform>().SetParent(this.transform, false);
 		currentPanel.GetComponent<RectTransform>().rect.Set(0,0,0,0);
 		currentPanel.canvas = this;

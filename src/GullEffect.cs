@@ -15,7 +15,7 @@ public class GullEffect : MonoBehaviour {
 
 		for(int i=0; i<gullCount; i++)
 		{
-			gulls[i] = (GameObject)GameObject.Instantiate(gullPrefab);
+			gulls[i] = GameObject.Instantiate(gullPrefab);
 			gulls[i].transform.parent = transform;
 
 			speeds[i] = Random.Range(2f, 8f);

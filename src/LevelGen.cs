@@ -281,7 +281,7 @@ public class LevelGen : MonoBehaviour
                 {
 
 
-                    GameObject g = (GameObject)Instantiate(prefab);
+                    GameObject g = Instantiate(prefab);
 
                     Water water = g.GetComponent<Water>();
 

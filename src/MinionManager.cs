@@ -106,7 +106,7 @@ public class MinionManager : MonoBehaviour {
 
 	Actor spawnActor(GameObject prefab, Tile tile)
 	{
-		Actor actor = (Instantiate(prefab) as GameObject).GetComponent<Actor>();
+		Actor actor = Instantiate(prefab).GetComponent<Actor>();
 		actor.moveToTile(tile, false);
 		subscribeActor(actor);
 		return actor;

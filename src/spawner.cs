@@ -43,9 +43,9 @@ public class spawner : MonoBehaviour {
 	void spawn() {
 		GameObject spawned = null;
 		if (spawnType == spawntype.villager) {
-			spawned = Instantiate(MinionManager.instance.nextVillager) as GameObject;
+			spawned = Instantiate(MinionManager.instance.nextVillager);
 		} else {
-			spawned = Instantiate(spawnsCreature) as GameObject;
+			spawned = Instantiate(spawnsCreature);
 		}
 		Actor actor = spawned.GetComponent<Actor>();
 		actor.moveToTile(currentTile, false);
