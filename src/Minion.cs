@@ -21,29 +21,29 @@ public class Minion : Actor {
 
     public override void Hide()
     {
-        base.GetComponent<Renderer>().enabled = false;
+        GetComponent<Renderer>().enabled = false;
 
-        if (base.GetComponent<Light>() != null)
+        if (GetComponent<Light>() != null)
         {
-            base.GetComponent<Light>().enabled = false; 
+            GetComponent<Light>().enabled = false; 
         }
     }
 
     public override void Show()
     {
-        base.GetComponent<Renderer>().enabled = true;
+        GetComponent<Renderer>().enabled = true;
 
         if (depth > 0)
         {
-            if (base.GetComponent<Light>() != null)
+            if (GetComponent<Light>() != null)
             {
-                base.GetComponent<Light>().enabled = true;
+                GetComponent<Light>().enabled = true;
             }
 		}
 		else {
-            if (base.GetComponent<Light>() != null)
+            if (GetComponent<Light>() != null)
             {
-                base.GetComponent<Light>().enabled = false;
+                GetComponent<Light>().enabled = false;
 
             }
 		}
