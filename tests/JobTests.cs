@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job in JOBS.md, played through the start program's scene.</summary>
+/// <summary>One test for each job of the game, played through the start program's scene.</summary>
 public class JobTests : GameTest
 {
     static MinionManager Minions { get { return MinionManager.instance; } }
